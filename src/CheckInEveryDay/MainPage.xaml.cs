@@ -1,0 +1,10 @@
+namespace CheckInEveryDay
+{
+	public enum MenuItemsEnumeration
+	{
+		Venues,
+		Checkins,
+		Schedule,
+		Settings
+	}
+}

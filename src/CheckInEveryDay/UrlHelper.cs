@@ -1,0 +1,19 @@
+namespace CheckInEveryDay
+{
+    public static class UrlHelper
+    {
+        public static string GerUrl(string prefix, bool location)
+        {
+            if (location)
+            {
+                return string.Format("https://backend.example/mobile-api/{0}/{1}/{2}", prefix, LocationHelper.LocationString, SettingsHelper.Settings["token"]);
+            }
+            return string.Format("https://backend.example/mobile-api/{0}/{1}", prefix, SettingsHelper.Settings["token"]);
+        }
+
+        public static string GerUrl(string prefix, string key = "")
+        {
+            return string.Format("https://backend.example/mobile-api/{0}/{1}/{2}/{3}", prefix, LocationHelper.LocationString, SettingsHelper.Settings["token"], key);
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+using System.Json;
+using System.Linq;
+using Shared;
+
+namespace Core
+{
+    public static class NetworkHelper
+    {
+
+        public static async void PutException(Exception e)
+        {
+
+            HttpClient client = new HttpClient();
+            client.BaseAddress = new Uri("https://api.parse.com/1/classes/CheckInError");
+            client.DefaultRequestHeaders.Add("X-Parse-Application-Id", "YOUR_PARSE_APPLICATION_ID");
+            client.DefaultRequestHeaders.Add("X-Parse-REST-API-Key", "YOUR_PARSE_REST_API_KEY");
+
+            string[] arrayError = e.ToString().Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string total = arrayError.First();
+            string[] finish = arrayError.Skip(1).Select(s => s.Trim()).Take(2).ToArray();
+            string finish2 = finish.First();
+            JsonObject body = new JsonObject { { "Total", total }, { "Finish", finish2 } };
+            StringContent isi = new StringContent(body.ToString());
+            await client.PostAsync(string.Empty, isi);
+        }
+
+        public static async Task<HttpStatusCode> GetUser(string token)
+        {
+            try
+            {
+                //Create client
+                HttpClient client = new HttpClient();
+                //create request
+                string url = string.Format("https://api.foursquare.com/v2/users/self?oauth_token={0}&v=20131123", token);
+                //Give request to client and get response response
+                var json = await client.GetStringAsync(url);
+                var response = JsonValue.Parse(json);
+                //Get equest and input to model
+                JsonValue code = response["meta"]["code"];
+                if (code == 200)
+                {
+                    JsonObject Result = (JsonObject)response["response"]["user"];
+                    PreviewPhoto photos = new PreviewPhoto() { prefix = (string)Result["photo"]["prefix"] == null ? "no" : (string)Result["photo"]["prefix"], suffix = (string)Result["photo"]["suffix"] };
+
+                    string fname = (string)Result["firstName"] == null ? "Null" : (string)Result["firstName"];
+                    string lname = (string)Result["lastName"] == null ? "Null" : (string)Result["lastName"];
+
+                    UserHelper.user = new User()
+                    {
+                        id = (string)Result["id"],
+                        firstName = fname,
+                        lastName = lname,
+                        photo = photos
+                    };
+                }
+            }
+            catch (Exception e)
+            {
+                return HttpStatusCode.NotFound;
+            }
+            return HttpStatusCode.OK;
+        }
+        
+    }
+}

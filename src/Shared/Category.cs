@@ -1,0 +1,11 @@
+namespace Shared
+{
+    public class Category
+    {
+        public Category()
+        {
+        }
+
+        public string shortName { get; set; }
+    }
+}
