@@ -24,7 +24,6 @@ using Android.Util;
 using Java.Lang;
 using Android.Locations;
 using System.Net;
-using Core.Classes;
 
 namespace CheckInEveryDay
 {
@@ -514,6 +513,8 @@ namespace CheckInEveryDay
     /// </summary>
     public class SettingsHelper
     {
+        public const string USER_ID = "userId";
+
         private static SettingsHelper userSettings;
 
         private SettingsHelper()

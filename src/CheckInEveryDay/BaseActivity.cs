@@ -163,10 +163,13 @@ namespace CheckInEveryDay
 
         protected void AfterRequest()
         {
-            _menuView.Click += (object sender, EventArgs e) => 
-            {
-                _menu.AnimatedOpened = !_menu.AnimatedOpened;
-            };
+            _menuView.Click -= ToggleMenu;
+            _menuView.Click += ToggleMenu;
+        }
+
+        void ToggleMenu(object sender, EventArgs e)
+        {
+            _menu.AnimatedOpened = !_menu.AnimatedOpened;
         }
 
         protected void SignOut()

@@ -22,6 +22,12 @@ namespace CheckInEveryDay
 			// aapt resource value: 0x7f050001
 			public const int languages = 2131034113;
 
+			// aapt resource value: 0x7f050002
+			public const int country_arrays = 2131034114;
+
+			// aapt resource value: 0x7f050003
+			public const int langauge_array = 2131034115;
+
 			static Array()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -225,6 +231,84 @@ namespace CheckInEveryDay
 			// aapt resource value: 0x7f060015
 			public const int view3 = 2131099669;
 
+			// aapt resource value: 0x7f06002c
+			public const int listData = 2131099692;
+
+			// aapt resource value: 0x7f06002d
+			public const int searchView = 2131099693;
+
+			// aapt resource value: 0x7f06002e
+			public const int flyout_container = 2131099694;
+
+			// aapt resource value: 0x7f06002f
+			public const int buttonshowmenu = 2131099695;
+
+			// aapt resource value: 0x7f060030
+			public const int content = 2131099696;
+
+			// aapt resource value: 0x7f060031
+			public const int venues = 2131099697;
+
+			// aapt resource value: 0x7f060032
+			public const int schedule = 2131099698;
+
+			// aapt resource value: 0x7f060033
+			public const int history = 2131099699;
+
+			// aapt resource value: 0x7f060034
+			public const int settings = 2131099700;
+
+			// aapt resource value: 0x7f060035
+			public const int signOut = 2131099701;
+
+			// aapt resource value: 0x7f060036
+			public const int venuesRight = 2131099702;
+
+			// aapt resource value: 0x7f060037
+			public const int scheduleRight = 2131099703;
+
+			// aapt resource value: 0x7f060038
+			public const int historyRight = 2131099704;
+
+			// aapt resource value: 0x7f060039
+			public const int settingsRight = 2131099705;
+
+			// aapt resource value: 0x7f06003a
+			public const int userAvatar = 2131099706;
+
+			// aapt resource value: 0x7f06003b
+			public const int webView = 2131099707;
+
+			// aapt resource value: 0x7f06003c
+			public const int progressBarLogIn = 2131099708;
+
+			// aapt resource value: 0x7f06003d
+			public const int numberPicker1 = 2131099709;
+
+			// aapt resource value: 0x7f06003e
+			public const int scheduleTitle = 2131099710;
+
+			// aapt resource value: 0x7f06003f
+			public const int scheduleDiscription = 2131099711;
+
+			// aapt resource value: 0x7f060040
+			public const int checkinInterval = 2131099712;
+
+			// aapt resource value: 0x7f060041
+			public const int checkinCount = 2131099713;
+
+			// aapt resource value: 0x7f060042
+			public const int settingValue = 2131099714;
+
+			// aapt resource value: 0x7f060043
+			public const int descriptionText = 2131099715;
+
+			// aapt resource value: 0x7f060044
+			public const int searchNoResults = 2131099716;
+
+			// aapt resource value: 0x7f060045
+			public const int progressBarSecondActivity = 2131099717;
+
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -268,6 +352,15 @@ namespace CheckInEveryDay
 			// aapt resource value: 0x7f030009
 			public const int VenueListItem = 2130903049;
 			
+			// aapt resource value: 0x7f03000a
+			public const int BaseActivity = 2130903050;
+
+			// aapt resource value: 0x7f03000b
+			public const int CheckIn = 2130903051;
+
+			// aapt resource value: 0x7f03000c
+			public const int ScheduleItem = 2130903052;
+
 			static Layout()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -383,6 +476,66 @@ namespace CheckInEveryDay
             // aapt resource value: 0x7f040012
 			public const int yes = 2130968594;
 			
+			// aapt resource value: 0x7f040022
+			public const int IncorrectRequestErrorDialogMessage = 2130968610;
+
+			// aapt resource value: 0x7f040023
+			public const int ScheduleDaysMessage = 2130968611;
+
+			// aapt resource value: 0x7f040024
+			public const int ScheduleFailMessage = 2130968612;
+
+			// aapt resource value: 0x7f040025
+			public const int ScheduleIntervalMessage = 2130968613;
+
+			// aapt resource value: 0x7f040026
+			public const int SignOutMessage = 2130968614;
+
+			// aapt resource value: 0x7f040027
+			public const int SignOutTitle = 2130968615;
+
+			// aapt resource value: 0x7f040028
+			public const int StartCheckInsMessage = 2130968616;
+
+			// aapt resource value: 0x7f040029
+			public const int VenuesTitle = 2130968617;
+
+			// aapt resource value: 0x7f04002a
+			public const int WebExceptionMessage = 2130968618;
+
+			// aapt resource value: 0x7f04002b
+			public const int checkInDeletedToastMessage = 2130968619;
+
+			// aapt resource value: 0x7f04002c
+			public const int checkinIntervalTextView = 2130968620;
+
+			// aapt resource value: 0x7f04002d
+			public const int checkinTimeErrorDialogMessage = 2130968621;
+
+			// aapt resource value: 0x7f04002e
+			public const int checkintTextView = 2130968622;
+
+			// aapt resource value: 0x7f04002f
+			public const int daysTextView = 2130968623;
+
+			// aapt resource value: 0x7f040030
+			public const int longClickForOptions = 2130968624;
+
+			// aapt resource value: 0x7f040031
+			public const int repeatCheckinDialogMessage = 2130968625;
+
+			// aapt resource value: 0x7f040032
+			public const int repeatCheckinDialogTitle = 2130968626;
+
+			// aapt resource value: 0x7f040033
+			public const int scheduleTextView = 2130968627;
+
+			// aapt resource value: 0x7f040034
+			public const int settingsTextView = 2130968628;
+
+			// aapt resource value: 0x7f040035
+			public const int settings_language = 2130968629;
+
 			static String()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

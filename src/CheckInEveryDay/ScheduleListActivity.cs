@@ -48,7 +48,7 @@ namespace CheckInEveryDay
 
         public override void OnCreateContextMenu(IContextMenu menu, View v, IContextMenuContextMenuInfo menuInfo)
         {
-            if (v.Id == Resource.Id.listViewTable)
+            if (v.Id == Resource.Id.listData)
             {
                 AdapterView.AdapterContextMenuInfo info = (AdapterView.AdapterContextMenuInfo)menuInfo;
                 menu.SetHeaderTitle(ScheduleViewModel.Instance.ListViewItems[info.Position].venue);

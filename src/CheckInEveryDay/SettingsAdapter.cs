@@ -1,5 +1,4 @@
 using Android.App;
-using Android.Provider;
 using Android.Views;
 using Android.Widget;
 using Shared;

@@ -6,14 +6,14 @@ namespace CheckInEveryDay
         {
             if (location)
             {
-                return string.Format("https://backend.example/mobile-api/{0}/{1}/{2}", prefix, LocationHelper.LocationString, SettingsHelper.Settings["token"]);
+                return string.Format(Shared.Values.API_URL + "/{0}/{1}/{2}", prefix, LocationHelper.LocationString, SettingsHelper.Settings["token"]);
             }
-            return string.Format("https://backend.example/mobile-api/{0}/{1}", prefix, SettingsHelper.Settings["token"]);
+            return string.Format(Shared.Values.API_URL + "/{0}/{1}", prefix, SettingsHelper.Settings["token"]);
         }
 
         public static string GerUrl(string prefix, string key = "")
         {
-            return string.Format("https://backend.example/mobile-api/{0}/{1}/{2}/{3}", prefix, LocationHelper.LocationString, SettingsHelper.Settings["token"], key);
+            return string.Format(Shared.Values.API_URL + "/{0}/{1}/{2}/{3}", prefix, LocationHelper.LocationString, SettingsHelper.Settings["token"], key);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Core
         {
 
             HttpClient client = new HttpClient();
-            client.BaseAddress = new Uri("https://api.parse.com/1/classes/CheckInError");
+            client.BaseAddress = new Uri(Values.ERROR_URL);
             client.DefaultRequestHeaders.Add("X-Parse-Application-Id", "YOUR_PARSE_APPLICATION_ID");
             client.DefaultRequestHeaders.Add("X-Parse-REST-API-Key", "YOUR_PARSE_REST_API_KEY");
 
@@ -35,7 +35,7 @@ namespace Core
                 //Create client
                 HttpClient client = new HttpClient();
                 //create request
-                string url = string.Format("https://api.foursquare.com/v2/users/self?oauth_token={0}&v=20131123", token);
+                string url = string.Format(Values.USER_URL + "?oauth_token={0}&v=20131123", token);
                 //Give request to client and get response response
                 var json = await client.GetStringAsync(url);
                 var response = JsonValue.Parse(json);
@@ -56,6 +56,7 @@ namespace Core
                         lastName = lname,
                         photo = photos
                     };
+                    CheckInEveryDay.SettingsHelper.Settings[CheckInEveryDay.SettingsHelper.USER_ID] = UserHelper.user.id;
                 }
             }
             catch (Exception e)

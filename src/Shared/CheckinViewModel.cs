@@ -40,7 +40,7 @@ namespace Shared
         }
 
         /// <summary>
-        /// Appends to whatever the list already holds. A failed download or a non-array root throws
+        /// Clears the list once the response has arrived. A failed download or a non-array root throws
         /// to the caller; otherwise the result is always OK.
         /// </summary>
         public async Task<HttpStatusCode> GetCheckins (string url, Action action)
@@ -50,6 +50,7 @@ namespace Shared
                 var response = await httpClient.GetStringAsync (new Uri (url));
                 var data = JsonArray.Parse (response);
                 var items = (JsonArray)data;
+                ListViewItems.Clear ();
 				
                 foreach (var item in items) {
                     try {
@@ -76,11 +77,11 @@ namespace Shared
 						
                         var scheduled = "";						            			
                         						
-                        // The date value is converted to DateTime, printed and parsed back. If it
-                        // is null or the text will not parse, the current local time is used, so
-                        // ScheduledDate always has a value.
+                        // The date comes as text and is parsed. If it is null or the text will
+                        // not parse, the current local time is used, so ScheduledDate always has
+                        // a value.
                         if (item ["ScheduledDate"] != null)
-                            scheduled = ((DateTime)item ["ScheduledDate"]).ToString ();
+                            scheduled = (string)item ["ScheduledDate"];
 						
                         DateTime scheduledDate;
 						
@@ -92,7 +93,7 @@ namespace Shared
                         // Same rule as ScheduledDate: a null or unreadable CreatedDate falls back
                         // to now.
                         if (item ["CreatedDate"] != null)
-                            created = ((DateTime)item ["CreatedDate"]).ToString ();
+                            created = (string)item ["CreatedDate"];
 						
                         DateTime createdDate;
 						
@@ -101,7 +102,7 @@ namespace Shared
 						
                         // isEnable must be a JSON primitive that reads as a Boolean; anything else
                         // throws and the item is skipped.
-                        bool isEnable = ((JsonPrimitive)item ["isEnable"]).ReadAs<Boolean> ();
+                        bool isEnable = (bool)(JsonPrimitive)item ["isEnable"];
 						
                         var cron = item ["cronId"];
                         string cronId = null;
@@ -117,14 +118,14 @@ namespace Shared
                         checkin.venueId = venueId;
                         checkin.venueLL = venueLL;
                         checkin.venueLM = venueLM;
-                        checkin.venueName = venueName;
+                        checkin.name = venueName;
                         checkin.userId = userId;
                         // delay and count were kept as text above and are parsed only here, so a
                         // bad number also drops the item through the catch.
                         checkin.delay = Double.Parse (delay);
                         checkin.count = Int32.Parse (count);
                         checkin.ScheduledDate = scheduledDate;
-                        checkin.CreatedDate = createdDate;
+                        checkin.createdAt = (int)new DateTimeOffset (createdDate).ToUnixTimeSeconds ();
                         checkin.isEnable = isEnable;
                         checkin.CronId = cronId;
                         checkin.parseWeeks (weeks);

@@ -15,5 +15,8 @@ namespace Shared
         public string checkinDate { get; set; }
         public int interval { get; set; }
         public int count { get; set; }
+        public string venueId { get; set; }
+        public string venueLM { get; set; }
+        public string weeks { get; set; }
     }
 }

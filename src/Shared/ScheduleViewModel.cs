@@ -13,6 +13,7 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
 using System.Json;
+using CheckInEveryDay;
 
 namespace Shared
 {
@@ -42,8 +43,8 @@ namespace Shared
 
         /// <summary>
         /// The response root must be an array; otherwise the cast throws and the exception leaves
-        /// the method. The list is not cleared, so repeated calls append. When the method
-        /// completes, it always returns OK.
+        /// the method. The list is cleared once the response has arrived, so it shows what this call
+        /// returned. When the method completes, it always returns OK.
         /// </summary>
         public async Task<HttpStatusCode> GetSchedule (string url, Action action)
         {
@@ -52,6 +53,7 @@ namespace Shared
                 var response = await httpClient.GetStringAsync (new Uri (url));			
                 var data = JsonArray.Parse (response);
                 var items = (JsonArray)data;
+                ListViewItems.Clear ();
 				
                 foreach (var item in items) {
 					
@@ -71,13 +73,14 @@ namespace Shared
                         // parsing. A value that does not parse throws, and the catch below skips
                         // the whole item after logging its stack trace.
                         schedule.count = Int32.Parse (item ["count"].ToString ().Trim ('"'));
-                        schedule.CronId = item ["CronId"].ToString ().Trim ('"');
-                        schedule.delay = Double.Parse(item ["delay"].ToString ().Trim ('"'));
+                        schedule.id = item ["CronId"].ToString ().Trim ('"');
+                        schedule.interval = (int)Double.Parse(item ["delay"].ToString ().Trim ('"'));
                         schedule.weeks = weeks;
                         schedule.venueId = item ["venueId"].ToString ().Trim ('"');
-                        schedule.venueLL = item ["venueLL"].ToString ().Trim ('"');
+                        schedule.ll = item ["venueLL"].ToString ().Trim ('"');
                         schedule.venueLM = item ["venueLM"].ToString ().Trim ('"');
-                        schedule.venueName = item ["venueName"].ToString ().Trim ('"');
+                        schedule.venue = item ["venueName"].ToString ().Trim ('"');
+                        schedule.checkinDate = item ["ScheduledDate"].ToString ().Trim ('"');
 						
                         ListViewItems.Add (schedule);
 						
@@ -115,7 +118,8 @@ namespace Shared
 			
             using (var httpClient = new HttpClient ()) {
 
-                var json = "{'action':'restart','id':'" + id + "'}";
+                var json = "{'action':'restart','id':'" + id + "','interval':'" + SettingsHelper.Settings ["interval"]
+                    + "','days':'" + SettingsHelper.Settings ["days"] + "'}";
                 var stringContent = new StringContent (json, Encoding.UTF8, "application/json");
 
                 return await httpClient.PostAsync (new Uri (url), stringContent);

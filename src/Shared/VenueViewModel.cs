@@ -47,7 +47,7 @@ namespace Shared
         }
 
         /// <summary>
-        /// Results are appended without clearing the list first, so items from earlier calls stay.
+        /// The list is cleared once the response has arrived, so it holds only what this call returned.
         /// A failed download or a top-level parse failure throws out of the method; only failures
         /// on a single venue are caught. When it completes, the status is always OK.
         /// </summary>
@@ -57,6 +57,7 @@ namespace Shared
                 var response = await httpClient.GetStringAsync (new Uri (url));
                 var data = JsonArray.Parse (response);
                 var items = (JsonArray)data ["response"] ["venues"];
+                ListViewItems.Clear ();
 				
                 foreach (var item in items) {
                     try {
@@ -67,7 +68,8 @@ namespace Shared
                         // JSON string values print with their quotes, so each one is trimmed: a
                         // name "Cafe" becomes Cafe. A null address becomes an empty string instead
                         // of failing the item.
-                        ListViewItems.Add (new Venue () { vid = vid.Trim('"'), name = name.Trim('"'), ll = ll == null ? "" : ll.ToString().Trim('"') });
+                        ListViewItems.Add (new Venue () { id = vid.Trim('"'), name = name.Trim('"'), ll = ll == null ? "" : ll.ToString().Trim('"'),
+                            location = new Location () { lat = (double)item ["location"] ["lat"], lng = (double)item ["location"] ["lng"] } });
                     } catch (Exception ex) {
                         Log.Debug ("Venue", "Exception - action");
                         Log.Debug ("Venue", ex.StackTrace);
@@ -89,9 +91,10 @@ namespace Shared
             using (var httpClient = new HttpClient ()) {
 			
                 var venueRemoteId = SettingsHelper.Settings [SettingsHelper.USER_ID];
-                // The user id comes from SettingsHelper.Settings under USER_ID, and the body uses
-                // single-quoted keys and values.
-                var json = "{'venueId':'" + venueId + "','venueName':'" + venueName + "','userId':'" + venueRemoteId + "'}";
+                // The user id, interval and days come from SettingsHelper.Settings, and the body
+                // uses single-quoted keys and values.
+                var json = "{'venueId':'" + venueId + "','venueName':'" + venueName + "','userId':'" + venueRemoteId
+                    + "','interval':'" + SettingsHelper.Settings ["interval"] + "','days':'" + SettingsHelper.Settings ["days"] + "'}";
 
                 var stringContent = new StringContent (json, Encoding.UTF8, "application/json");
 
