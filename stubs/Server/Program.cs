@@ -93,7 +93,7 @@ public static class StandInServer
             id = c.Id, venueId = c.Schedule.Venue.Id, venueLL = LL(c.Schedule.Venue), venueLM = c.Schedule.Venue.Address,
             venueName = c.Schedule.Venue.Name, userId = u.Id, count = c.Count, delay = c.Delay, week = new int[0],
             ScheduledDate = Iso(c.Created), CreatedDate = Iso(c.Created),
-            isEnable = Schedules.Contains(c.Schedule) && c.Schedule.Next < c.Schedule.End, cronId = c.Schedule.CronId
+            isEnable = Schedules.Contains(c.Schedule) && Now() < c.Schedule.End, cronId = c.Schedule.CronId
         }).ToList())));
         app.MapPost("/1/classes/CheckInError", async (HttpRequest r) =>
         {

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Text;
+using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
 using Server;
 
@@ -62,6 +63,21 @@ public sealed class PhoneRun : IDisposable
         return phone;
     }
 
+    // Starts the app with no location fix and signs in with the token.
+    public static PhoneRun SignedInWithoutFix(string token)
+    {
+        var phone = new PhoneRun(null);
+        phone.Expect("LogInActivity");
+        phone.Send("open http://backend.example/callback?code=" + token);
+        phone.Expect("MainActivity ---");
+        return phone;
+    }
+
+    public string Printed
+    {
+        get { lock (_output) return _output.ToString(); }
+    }
+
     public void Send(string touch)
     {
         lock (_output) _mark = _output.Length;
@@ -77,7 +93,7 @@ public sealed class PhoneRun : IDisposable
             Thread.Sleep(100);
             string since;
             lock (_output) since = _output.ToString(_mark, _output.Length - _mark);
-            var screen = since.Split("\n--- ").Reverse().FirstOrDefault(s => s.Contains(text));
+            var screen = Regex.Split(since, "^--- ", RegexOptions.Multiline).Reverse().FirstOrDefault(s => s.Contains(text));
             if (screen != null) return screen;
         }
         lock (_output) Assert.Fail($"no screen with \"{text}\" after the last touch:\n{_output.ToString(_mark, _output.Length - _mark)}");
