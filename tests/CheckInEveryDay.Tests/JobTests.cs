@@ -37,6 +37,7 @@ public class JobTests
         using var online = new PhoneRun();
         var screen = online.Expect("(web: https://foursquare.com/oauth2/authenticate");
         Assert.StartsWith("LogInActivity", screen);
+        Assert.DoesNotContain("(loading)", screen);
     }
 
     [Fact]
@@ -200,7 +201,7 @@ public class JobTests
 
         Schedule("v6", "u2");
         OpenFromMenu(phone, "schedule", "ScheduleListActivity");
-        phone.Expect("#0 Book Shop");
+        Assert.DoesNotContain("#1", phone.Expect("#0 Book Shop"));
         StandInServer.Schedules.RemoveAll(s => s.UserId == "u2");
         phone.Send("hold 0");
         phone.Send("choose 1");
@@ -276,4 +277,5 @@ public class JobTests
         phone.Expect("*** app stopped: System.Net.Http.HttpRequestException", 30);
         Assert.Contains(StandInServer.Reports.Skip(before), r => r.Contains("HttpRequestException"));
     }
+
 }
