@@ -277,5 +277,4 @@ public class JobTests
         phone.Expect("*** app stopped: System.Net.Http.HttpRequestException", 30);
         Assert.Contains(StandInServer.Reports.Skip(before), r => r.Contains("HttpRequestException"));
     }
-
 }
