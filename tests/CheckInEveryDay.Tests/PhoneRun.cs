@@ -56,20 +56,20 @@ public sealed class PhoneRun : IDisposable
     // Starts the app and signs in with the token, waiting for the venue list.
     public static PhoneRun SignedIn(string token, string fix = "50.45,30.52")
     {
-        var phone = new PhoneRun(fix);
-        phone.Expect("LogInActivity");
-        phone.Send("open http://backend.example/callback?code=" + token);
-        phone.Expect("VenueListActivity");
-        return phone;
+        return SignIn(new PhoneRun(fix), token, "VenueListActivity");
     }
 
     // Starts the app with no location fix and signs in with the token.
     public static PhoneRun SignedInWithoutFix(string token)
     {
-        var phone = new PhoneRun(null);
+        return SignIn(new PhoneRun(null), token, "MainActivity ---");
+    }
+
+    static PhoneRun SignIn(PhoneRun phone, string token, string next)
+    {
         phone.Expect("LogInActivity");
         phone.Send("open http://backend.example/callback?code=" + token);
-        phone.Expect("MainActivity ---");
+        phone.Expect(next);
         return phone;
     }
 
