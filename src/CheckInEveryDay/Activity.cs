@@ -37,7 +37,7 @@ namespace CheckInEveryDay
     {    
         public static Action CloseActivity;
         /// <summary>
-        /// OnCreate subscribes Message here, and GoToLocationSettings and Close remove it again.
+        /// OnCreate subscribes Message here, and GoToLocationSettings, Close and OnDestroy remove it again.
         /// Removing through a new Action(Message) works because delegate equality compares both the
         /// target and the method.
         /// </summary>
@@ -86,7 +86,10 @@ namespace CheckInEveryDay
             _timer = new System.Timers.Timer();
             _noLocation = false;
 
-            // The handlers are added on every OnCreate, so a restarted activity adds another pair.
+            // The handlers are static and removed before they are added, so however often the
+            // activity is created, each exception is reported once.
+            AppDomain.CurrentDomain.UnhandledException -= AppDomain_CurrentDomain_UnhandledException;
+            Android.Runtime.AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironment_UnhandledExceptionRaiser;
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(AppDomain_CurrentDomain_UnhandledException);
             Android.Runtime.AndroidEnvironment.UnhandledExceptionRaiser += new EventHandler<Android.Runtime.RaiseThrowableEventArgs>(AndroidEnvironment_UnhandledExceptionRaiser);
 
@@ -133,7 +136,7 @@ namespace CheckInEveryDay
         /// The three-second sleep follows PutException and blocks the thread that raised the
         /// exception before the message is logged.
         /// </summary>
-        void AndroidEnvironment_UnhandledExceptionRaiser(object sender, Android.Runtime.RaiseThrowableEventArgs e)
+        static void AndroidEnvironment_UnhandledExceptionRaiser(object sender, Android.Runtime.RaiseThrowableEventArgs e)
         {
             var ex = e.Exception;
 
@@ -142,7 +145,7 @@ namespace CheckInEveryDay
             Android.Util.Log.Info("AndroidEnvironment Exception Message", ex.Message);
         }
 
-        void AppDomain_CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
+        static void AppDomain_CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
             var ex = (System.Exception)e.ExceptionObject;
             Core.NetworkHelper.PutException(ex);
@@ -153,8 +156,8 @@ namespace CheckInEveryDay
 
         /// <summary>
         /// Only an OK status stays on this screen and waits for a location. An empty token,
-        /// Unauthorized, BadRequest or any other status all go on to the login screen. BadRequest
-        /// raises UIHelper.BadRequest first and then still falls through to the login screen.
+        /// Unauthorized or any other status goes on to the login screen. BadRequest raises
+        /// UIHelper.BadRequest and stays here, so its dialog is seen and its OK closes the activity.
         /// </summary>
         async void ChooseTheActiviry()
         {
@@ -171,7 +174,7 @@ namespace CheckInEveryDay
                         break;
                     case System.Net.HttpStatusCode.BadRequest:
                         UIHelper.BadRequestInvoke();
-                        break;
+                        return;
                     case System.Net.HttpStatusCode.OK:
 
                         // Elapsed fires once on a thread-pool thread after ten seconds, unless a
@@ -279,6 +282,18 @@ namespace CheckInEveryDay
             UIHelper.BadRequest -= new Action(Crash);
             NoLocationMessage -= new Action(Message);
         }
+
+        /// <summary>
+        /// However the activity finished, it leaves the static events, so they never call into it.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            UIHelper.BadRequest -= new Action(Crash);
+            CloseActivity -= new Action(Close);
+            NoLocationMessage -= new Action(Message);
+        }
+
         /// <summary>
         /// Updates are not requested again in OnResume. A restart happens only through the
         /// _noLocation path.

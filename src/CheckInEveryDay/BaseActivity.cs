@@ -140,6 +140,16 @@ namespace CheckInEveryDay
             };
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            // The list's adapter stops listening to its view model's shared collection.
+            if (_listView.Adapter != null)
+            {
+                _listView.Adapter.Dispose();
+            }
+        }
+
         protected void SetRight(MenuItemsEnumeration item)
         {
             switch (item)

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using Android.Widget;
 using Shared;
 using Android.App;
@@ -28,7 +29,19 @@ namespace CheckInEveryDay
 
 			// Because the adapter listens to the collection itself, code elsewhere only has to add
 			// or remove check-ins and never needs to tell the adapter.
-			_checkins.CollectionChanged += (sender, e) => {NotifyDataSetChanged(); };
+			_checkins.CollectionChanged += CollectionChanged;
+		}
+
+		void CollectionChanged (object sender, NotifyCollectionChangedEventArgs e)
+		{
+			NotifyDataSetChanged ();
+		}
+
+		// Disposed when its activity is destroyed, it stops listening to the shared collection.
+		protected override void Dispose (bool disposing)
+		{
+			_checkins.CollectionChanged -= CollectionChanged;
+			base.Dispose (disposing);
 		}
 
 		public override long GetItemId (int position)

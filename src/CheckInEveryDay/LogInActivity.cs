@@ -33,7 +33,7 @@ namespace CheckInEveryDay
             this._res = Resources;
 
             _receivedToken = ToActivity;
-            _signUp += signUp;
+            _signUp = signUp;
 
             _webView = FindViewById<WebView>(Resource.Id.webView);
             _progressBar = FindViewById<LinearLayout>(Resource.Id.progressBarLogIn);

@@ -81,8 +81,6 @@ namespace CheckInEveryDay
 
                 case 1:
                     DeleteCheckin(ScheduleViewModel.Instance.ListViewItems[info.Position].id);
-                    var message = _res.GetString(Resource.String.checkInDeletedToastMessage);
-                    Toast.MakeText(this, message, ToastLength.Short).Show();
                     return true;
             }
             return true;
@@ -133,6 +131,8 @@ namespace CheckInEveryDay
             var result = await ScheduleViewModel.Instance.DeleteCheckinFromSchedule(id);
             if (result.StatusCode == HttpStatusCode.OK)
             {
+                var message = _res.GetString(Resource.String.checkInDeletedToastMessage);
+                Toast.MakeText(this, message, ToastLength.Short).Show();
                 await ScheduleViewModel.Instance.GetSchedule(UrlHelper.GerUrl("schedule", false), () => AfterRequest());
             }
             else

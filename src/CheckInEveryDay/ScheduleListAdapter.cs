@@ -5,6 +5,7 @@ using Android.Widget;
 using Shared;
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 
 namespace CheckInEveryDay
 {
@@ -23,7 +24,19 @@ namespace CheckInEveryDay
             _schedule = schedule;
             _context = context;
 
-            _schedule.CollectionChanged += (a, e) => this.NotifyDataSetChanged();
+            _schedule.CollectionChanged += CollectionChanged;
+        }
+
+        void CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            this.NotifyDataSetChanged();
+        }
+
+        // Disposed when its activity is destroyed, it stops listening to the shared collection.
+        protected override void Dispose(bool disposing)
+        {
+            _schedule.CollectionChanged -= CollectionChanged;
+            base.Dispose(disposing);
         }
 
         public override long GetItemId(int position)

@@ -3,6 +3,7 @@ using Android.Views;
 using Android.Widget;
 using Shared;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 
 namespace CheckInEveryDay
 {
@@ -20,7 +21,19 @@ namespace CheckInEveryDay
             _settings = settings;
             _context = context;
 
-            _settings.CollectionChanged += (a, e) => this.NotifyDataSetChanged();
+            _settings.CollectionChanged += CollectionChanged;
+        }
+
+        void CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            this.NotifyDataSetChanged();
+        }
+
+        // Disposed when its activity is destroyed, it stops listening to the shared collection.
+        protected override void Dispose(bool disposing)
+        {
+            _settings.CollectionChanged -= CollectionChanged;
+            base.Dispose(disposing);
         }
 
         public override long GetItemId(int position)

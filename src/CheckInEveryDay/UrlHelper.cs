@@ -13,7 +13,7 @@ namespace CheckInEveryDay
 
         public static string GerUrl(string prefix, string key = "")
         {
-            return string.Format(Shared.Values.API_URL + "/{0}/{1}/{2}/{3}", prefix, LocationHelper.LocationString, SettingsHelper.Settings["token"], key);
+            return string.Format(Shared.Values.API_URL + "/{0}/{1}/{2}/{3}", prefix, LocationHelper.LocationString, SettingsHelper.Settings["token"], System.Uri.EscapeDataString(key));
         }
     }
 }

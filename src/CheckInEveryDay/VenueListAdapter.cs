@@ -3,6 +3,7 @@
  * address. Changes to the collection trigger the list refresh.
  */
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using Android.App;
 using Android.Views;
 using Android.Widget;
@@ -20,7 +21,19 @@ namespace CheckInEveryDay
             _venues = venues;
             _context = context;
 
-            _venues.CollectionChanged += (a, e) => this.NotifyDataSetChanged();
+            _venues.CollectionChanged += CollectionChanged;
+        }
+
+        void CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            this.NotifyDataSetChanged();
+        }
+
+        // Disposed when its activity is destroyed, it stops listening to the shared collection.
+        protected override void Dispose(bool disposing)
+        {
+            _venues.CollectionChanged -= CollectionChanged;
+            base.Dispose(disposing);
         }
 
         public override long GetItemId(int position)

@@ -57,13 +57,14 @@ namespace Core
                         photo = photos
                     };
                     CheckInEveryDay.SettingsHelper.Settings[CheckInEveryDay.SettingsHelper.USER_ID] = UserHelper.user.id;
+                    return HttpStatusCode.OK;
                 }
             }
             catch (Exception e)
             {
                 return HttpStatusCode.NotFound;
             }
-            return HttpStatusCode.OK;
+            return HttpStatusCode.NotFound;
         }
         
     }

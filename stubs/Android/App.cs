@@ -50,6 +50,10 @@ namespace Android.App
         {
         }
 
+        protected virtual void OnDestroy()
+        {
+        }
+
         public virtual void OnCreateContextMenu(IContextMenu menu, View v, IContextMenuContextMenuInfo menuInfo)
         {
         }
@@ -99,6 +103,7 @@ namespace Android.App
                 phone.Top?.OnResume();
                 activity.OnStop();
             }
+            activity.OnDestroy();
         }
     }
 

@@ -5,7 +5,9 @@ namespace Java.Lang
 {
     public class Object : IDisposable, Android.Runtime.IJavaObject
     {
-        public void Dispose()
+        public void Dispose() => Dispose(true);
+
+        protected virtual void Dispose(bool disposing)
         {
         }
     }
@@ -23,7 +25,7 @@ namespace Java.Util
 
 namespace Android.Runtime
 {
-    public interface IJavaObject
+    public interface IJavaObject : IDisposable
     {
     }
 

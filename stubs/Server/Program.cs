@@ -2,6 +2,7 @@
 // error-report service (1/classes/CheckInError): users and venues from data.json, state in memory.
 using System.Globalization;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Text.RegularExpressions;
 
 namespace Server;
@@ -32,7 +33,7 @@ public static class StandInServer
     public static Func<DateTime> Now;
     static readonly object Gate = new object();
     static int lastId;
-    static readonly JsonSerializerOptions Web = new JsonSerializerOptions(JsonSerializerDefaults.Web), Raw = new JsonSerializerOptions();
+    static readonly JsonSerializerOptions Web = new JsonSerializerOptions(JsonSerializerDefaults.Web), Raw = new JsonSerializerOptions { DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull };
     static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAEEAAABBCAAAAACrnJaZAAAAKklEQVR42u3MQREAAAwCIPuX1hC7/SAA6VUMBoPBYDAYDAaDwWAwGJ6HAbt7cXBmt/HrAAAAAElFTkSuQmCC");
 
     public static void Main(string[] args)
@@ -85,12 +86,12 @@ public static class StandInServer
         });
         app.MapGet("/mobile-api/schedule/{token}", (string token) => Auth(token, u => J(Schedules.Where(s => s.UserId == u.Id).Select(s => new
         {
-            CronId = s.CronId, venueId = s.Venue.Id, venueName = s.Venue.Name, venueLL = LL(s.Venue), venueLM = s.Venue.Address,
+            CronId = s.CronId, venueId = s.Venue.Id, venueName = s.Venue.Name, venueLL = LL(s.Venue), venueLM = s.Venue.Address ?? "",
             count = s.Count, delay = s.Delay, week = new int[0], ScheduledDate = Iso(s.Next < s.End ? s.Next : s.Start.AddHours(s.Delay * (s.Done - 1)))
         }).ToList())));
         app.MapGet("/mobile-api/checkins/{token}", (string token) => Auth(token, u => J(Checkins.Where(c => c.Schedule.UserId == u.Id).OrderByDescending(c => c.Created).Select(c => new
         {
-            id = c.Id, venueId = c.Schedule.Venue.Id, venueLL = LL(c.Schedule.Venue), venueLM = c.Schedule.Venue.Address,
+            id = c.Id, venueId = c.Schedule.Venue.Id, venueLL = LL(c.Schedule.Venue), venueLM = c.Schedule.Venue.Address ?? "",
             venueName = c.Schedule.Venue.Name, userId = u.Id, count = c.Count, delay = c.Delay, week = new int[0],
             ScheduledDate = Iso(c.Created), CreatedDate = Iso(c.Created),
             isEnable = Schedules.Contains(c.Schedule) && Now() < c.Schedule.End, cronId = c.Schedule.CronId

@@ -119,6 +119,10 @@ public class JobTests
             var screen = phone.Expect("No results");
             Assert.DoesNotContain("#0", screen);
         }
+        using (var phone = PhoneRun.SignedIn("token4", "49.84,24.03"))
+        {
+            phone.Expect("#0 Village Well");
+        }
     }
 
     [Fact]
@@ -273,8 +277,17 @@ public class JobTests
         var before = StandInServer.Reports.Count;
         using var phone = PhoneRun.SignedIn("token4");
         phone.Expect("#0 Cafe Central");
-        phone.Send("search cafe/bar");
-        phone.Expect("*** app stopped: System.Net.Http.HttpRequestException", 30);
-        Assert.Contains(StandInServer.Reports.Skip(before), r => r.Contains("HttpRequestException"));
+        var user = StandInServer.Users.Single(u => u.Id == "u4");
+        StandInServer.Users.Remove(user);
+        try
+        {
+            phone.Send("search cafe");
+            phone.Expect("*** app stopped: System.Net.Http.HttpRequestException", 30);
+        }
+        finally
+        {
+            StandInServer.Users.Add(user);
+        }
+        Assert.Contains("HttpRequestException", Assert.Single(StandInServer.Reports.Skip(before)));
     }
 }
