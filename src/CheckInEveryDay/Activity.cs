@@ -99,7 +99,7 @@ namespace CheckInEveryDay
             {
                 SetContentView(Resource.Layout.Main);
 
-                // LocationManager and This must be set before ChooseTheActiviry runs, because
+                // LocationManager and This must be set before ChooseTheActivity runs, because
                 // UpdateLocation uses both.
                 LocationHelper._this = this;
 
@@ -123,7 +123,7 @@ namespace CheckInEveryDay
                 this.Resources.UpdateConfiguration(this.Resources.Configuration, this.Resources.DisplayMetrics);
                 // This is async void, so OnCreate continues at its first await. Any exception it
                 // throws reaches the unhandled-exception handlers.
-                ChooseTheActiviry();
+                ChooseTheActivity();
             }
             else
             {
@@ -159,7 +159,7 @@ namespace CheckInEveryDay
         /// Unauthorized or any other status goes on to the login screen. BadRequest raises
         /// UIHelper.BadRequest and stays here, so its dialog is seen and its OK closes the activity.
         /// </summary>
-        async void ChooseTheActiviry()
+        async void ChooseTheActivity()
         {
             string token = SettingsHelper.Settings["token"];
             if (!string.IsNullOrEmpty(token))

@@ -23,7 +23,7 @@ namespace CheckInEveryDay
 
             var result = await CheckinViewModel
                 .Instance
-                .GetCheckins(UrlHelper.GerUrl("checkins", false),
+                .GetCheckins(UrlHelper.GetUrl("checkins", false),
                     () => AfterRequest());
 
             if (result == HttpStatusCode.OK)

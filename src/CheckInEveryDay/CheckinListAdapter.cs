@@ -20,7 +20,7 @@ namespace CheckInEveryDay
 
 		private Activity _context;
 		private TextView _titleText;
-		private TextView _discriptionText;
+		private TextView _descriptionText;
 
 		public CheckinListAdapter (ObservableCollection<Checkin> checkins, Activity context)
 		{
@@ -63,7 +63,7 @@ namespace CheckInEveryDay
 				view = _context.LayoutInflater.Inflate (Resource.Layout.CheckinListItem, null);
 
 			_titleText = view.FindViewById<TextView> (Resource.Id.titleText);
-			_discriptionText = view.FindViewById<TextView> (Resource.Id.descriptionText);
+			_descriptionText = view.FindViewById<TextView> (Resource.Id.descriptionText);
 
 			_titleText.Text = _checkins [position].name;
 
@@ -71,7 +71,7 @@ namespace CheckInEveryDay
 			// number or Double.Parse throws; for example, 86400 becomes 2 Jan 1970 00:00 UTC.
 			DateTime dt = UnixTimeStampToDateTime (Double.Parse (_checkins [position].createdAt.ToString ()));
 
-			_discriptionText.Text = dt.ToLongDateString () + " " + dt.ToShortTimeString ();
+			_descriptionText.Text = dt.ToLongDateString () + " " + dt.ToShortTimeString ();
 			return view;
 		}
 

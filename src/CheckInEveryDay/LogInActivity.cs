@@ -33,7 +33,7 @@ namespace CheckInEveryDay
             this._res = Resources;
 
             _receivedToken = ToActivity;
-            _signUp = signUp;
+            _signUp = SignUp;
 
             _webView = FindViewById<WebView>(Resource.Id.webView);
             _progressBar = FindViewById<LinearLayout>(Resource.Id.progressBarLogIn);
@@ -87,7 +87,7 @@ namespace CheckInEveryDay
             this.Finish();
         }
 
-        private void signUp()
+        private void SignUp()
         {
         }
 

@@ -28,7 +28,7 @@ namespace CheckInEveryDay
 
             var result = await ScheduleViewModel
                 .Instance
-                .GetSchedule(UrlHelper.GerUrl("schedule", false),
+                .GetSchedule(UrlHelper.GetUrl("schedule", false),
                     () => AfterRequest());
 
             if (result == HttpStatusCode.OK)
@@ -118,7 +118,7 @@ namespace CheckInEveryDay
             var result = await ScheduleViewModel.Instance.RestartCheckin(id);
             if (result.StatusCode == HttpStatusCode.OK)
             {
-                await ScheduleViewModel.Instance.GetSchedule(UrlHelper.GerUrl("schedule", false), null);
+                await ScheduleViewModel.Instance.GetSchedule(UrlHelper.GetUrl("schedule", false), null);
             }
             else
             {
@@ -133,7 +133,7 @@ namespace CheckInEveryDay
             {
                 var message = _res.GetString(Resource.String.checkInDeletedToastMessage);
                 Toast.MakeText(this, message, ToastLength.Short).Show();
-                await ScheduleViewModel.Instance.GetSchedule(UrlHelper.GerUrl("schedule", false), () => AfterRequest());
+                await ScheduleViewModel.Instance.GetSchedule(UrlHelper.GetUrl("schedule", false), () => AfterRequest());
             }
             else
             {

@@ -15,7 +15,7 @@ namespace CheckInEveryDay
         Activity _context;
 
         TextView _titleText;
-        TextView _discriptionText;
+        TextView _descriptionText;
         TextView _intervalText;
         TextView _countText;
 
@@ -63,12 +63,12 @@ namespace CheckInEveryDay
             }
 
             _titleText = view.FindViewById<TextView>(Resource.Id.scheduleTitle);
-            _discriptionText = view.FindViewById<TextView>(Resource.Id.scheduleDiscription);
+            _descriptionText = view.FindViewById<TextView>(Resource.Id.scheduleDiscription);
             _intervalText = view.FindViewById<TextView>(Resource.Id.checkinInterval);
             _countText = view.FindViewById<TextView>(Resource.Id.checkinCount);
 
             _titleText.Text = _schedule[position].venue;
-            _discriptionText.Text = DateTime.Parse(_schedule[position].checkinDate).ToLongDateString();
+            _descriptionText.Text = DateTime.Parse(_schedule[position].checkinDate).ToLongDateString();
             _intervalText.Text = _schedule[position].interval.ToString();
             _countText.Text = _schedule[position].count.ToString();
 

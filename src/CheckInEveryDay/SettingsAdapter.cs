@@ -13,7 +13,7 @@ namespace CheckInEveryDay
         Activity _context;
 
         TextView _titleText;
-        TextView _discriptionText;
+        TextView _descriptionText;
         TextView _valueText;
 
         public SettingsAdapter(ObservableCollection<Settings> settings, Activity context)
@@ -60,11 +60,11 @@ namespace CheckInEveryDay
             }
 
             _titleText = view.FindViewById<TextView>(Resource.Id.scheduleTitle);
-            _discriptionText = view.FindViewById<TextView>(Resource.Id.scheduleDiscription);
+            _descriptionText = view.FindViewById<TextView>(Resource.Id.scheduleDiscription);
             _valueText = view.FindViewById<TextView>(Resource.Id.settingValue);
 
             _titleText.Text = _settings[position].Title;
-            _discriptionText.Text = _settings[position].Description;
+            _descriptionText.Text = _settings[position].Description;
             _valueText.Text = _settings[position].Value;
 
             return view;

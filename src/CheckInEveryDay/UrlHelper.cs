@@ -2,7 +2,7 @@ namespace CheckInEveryDay
 {
     public static class UrlHelper
     {
-        public static string GerUrl(string prefix, bool location)
+        public static string GetUrl(string prefix, bool location)
         {
             if (location)
             {
@@ -11,7 +11,7 @@ namespace CheckInEveryDay
             return string.Format(Shared.Values.API_URL + "/{0}/{1}", prefix, SettingsHelper.Settings["token"]);
         }
 
-        public static string GerUrl(string prefix, string key = "")
+        public static string GetUrl(string prefix, string key = "")
         {
             return string.Format(Shared.Values.API_URL + "/{0}/{1}/{2}/{3}", prefix, LocationHelper.LocationString, SettingsHelper.Settings["token"], System.Uri.EscapeDataString(key));
         }

@@ -25,7 +25,7 @@ namespace CheckInEveryDay
             _webView.LoadUrl("https://backend.example/analytics/venues");
             ActivityTitle = _res.GetString(Resource.String.VenuesTitle);
             SetRight(MenuItemsEnumeration.Venues);
-            HttpStatusCode status = await VenueViewModel.Instance.GetVenues(UrlHelper.GerUrl("venues", true), AfterRequest);
+            HttpStatusCode status = await VenueViewModel.Instance.GetVenues(UrlHelper.GetUrl("venues", true), AfterRequest);
 
             switch(status)
             {
@@ -53,7 +53,7 @@ namespace CheckInEveryDay
             {
                 if (!string.IsNullOrEmpty(e.Query))
                 {
-                    await VenueViewModel.Instance.GetVenues(UrlHelper.GerUrl("venues", e.Query), AfterRequest);
+                    await VenueViewModel.Instance.GetVenues(UrlHelper.GetUrl("venues", e.Query), AfterRequest);
                     e.Handled = true;
                     _search = true;
 
@@ -101,7 +101,7 @@ namespace CheckInEveryDay
 
                             _progressBar.Visibility = ViewStates.Visible;
                             _search = false;
-                            await VenueViewModel.Instance.GetVenues(UrlHelper.GerUrl("venues", true), AfterRequest);
+                            await VenueViewModel.Instance.GetVenues(UrlHelper.GetUrl("venues", true), AfterRequest);
                         }
                         break;
                 }

@@ -2,11 +2,11 @@ namespace Share
 {
     public static class LocalHelper
     {
-        public static string Local(string velue)
+        public static string Local(string value)
         {
             string result = string.Empty;
             int svalue = 0;
-            switch (velue)
+            switch (value)
             {
                 case "1":
                     svalue = 1;
