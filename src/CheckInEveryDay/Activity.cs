@@ -29,7 +29,7 @@ namespace CheckInEveryDay
 {
     /// <summary>
     /// Portrait-only launcher activity. It implements ILocationListener so that
-    /// LocationHelper.UpdateLocation can register it as the listener through LocationHelper.This.
+    /// LocationHelper.UpdateLocation can register it as the listener through LocationHelper.Listener.
     /// </summary>
     [Activity(Label = "Check-in Every Day", MainLauncher = true,
         ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait, Theme = "@android:style/Theme.Holo.Light.NoActionBar")]
@@ -99,14 +99,14 @@ namespace CheckInEveryDay
             {
                 SetContentView(Resource.Layout.Main);
 
-                // LocationManager and This must be set before ChooseTheActivity runs, because
+                // LocationManager and Listener must be set before ChooseTheActivity runs, because
                 // UpdateLocation uses both.
-                LocationHelper._this = this;
+                LocationHelper.Context = this;
 
                 CloseActivity += new Action(Close);
                 NoLocationMessage += new Action(Message);
 
-                LocationHelper.This = this;
+                LocationHelper.Listener = this;
                 _res = this.Resources;
 
 
@@ -383,8 +383,8 @@ namespace CheckInEveryDay
             } 
         }
 
-        public static ILocationListener This;
-        public static Context _this;
+        public static ILocationListener Listener;
+        public static Context Context;
 
         /// <summary>
         /// Picks the best enabled provider for fine accuracy at medium power. If that provider has
@@ -425,7 +425,7 @@ namespace CheckInEveryDay
 
             if (Provider != null)
             {
-                LocationManager.RequestLocationUpdates(Provider, 2000, 1, This);
+                LocationManager.RequestLocationUpdates(Provider, 2000, 1, Listener);
             }
 
             return LocationString;

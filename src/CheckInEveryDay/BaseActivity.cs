@@ -189,7 +189,7 @@ namespace CheckInEveryDay
             Intent intent = new Intent(this, typeof(MainActivity));
             this.StartActivity(intent);
             _currentRight.Visibility = ViewStates.Gone;
-            NewWebViewClient.countInside = 0;
+            LogInWebViewClient.tokensHandedOn = 0;
             LogInActivity.ClearCookie();
             this.Finish();
         }

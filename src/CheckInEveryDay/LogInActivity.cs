@@ -44,7 +44,7 @@ namespace CheckInEveryDay
             _webView.Settings.SavePassword = false;
             _webView.Settings.JavaScriptEnabled = true;
             _webView.LoadUrl(@"https://foursquare.com/oauth2/authenticate?client_id=YOUR_FOURSQUARE_CLIENT_ID&response_type=code&redirect_uri=http://backend.example/callback");
-            _webView.SetWebViewClient(new NewWebViewClient());
+            _webView.SetWebViewClient(new LogInWebViewClient());
         }
 
         public async void ToActivity(string token)
@@ -98,9 +98,9 @@ namespace CheckInEveryDay
         }
     }
 
-    class NewWebViewClient : WebViewClient
+    class LogInWebViewClient : WebViewClient
     {
-        public static int countInside = 0;
+        public static int tokensHandedOn = 0;
 
         public override void OnPageStarted(WebView view, string url, Bitmap favicon)
         {
@@ -118,9 +118,9 @@ namespace CheckInEveryDay
             base.OnPageFinished(view, url);
             if (url.Contains(@"https://foursquare.com/oauth2/authenticate?client_id=YOUR_FOURSQUARE_CLIENT_ID&response_type=code&redirect_uri=http://backend.example/callback"))
             {
-                countInside = 0;
+                tokensHandedOn = 0;
             }
-            if (url.Contains(@"code=") && countInside == 0)
+            if (url.Contains(@"code=") && tokensHandedOn == 0)
             {
                 string[] array = url.Split('=');
                 string[] array1 = array[1].Split('#');
@@ -128,7 +128,7 @@ namespace CheckInEveryDay
                 if (LogInActivity._receivedToken != null)
                 {
                     LogInActivity._receivedToken(token);
-                    countInside++;
+                    tokensHandedOn++;
                 }
             }
             else

@@ -14,7 +14,7 @@ namespace CheckInEveryDay
         ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
     public class ScheduleListActivity : BaseActivity
     {
-        string[] _countries;
+        string[] _menuOptions;
         string _venue;
 
         protected async override void OnCreate(Bundle savedInstanceState)
@@ -40,8 +40,8 @@ namespace CheckInEveryDay
                 DialogHelper.ErrorDialog(string.Empty, _res.GetString(Resource.String.IncorrectRequestErrorDialogMessage), this, () => CloseActivity());
             }
 
-            _countries = Resources.GetStringArray(Resource.Array.country_arrays);
-            Array.Sort(_countries);
+            _menuOptions = Resources.GetStringArray(Resource.Array.country_arrays);
+            Array.Sort(_menuOptions);
             RegisterForContextMenu(_listView);
             if (ScheduleViewModel.Instance.ListViewItems.Count > 0) Toast.MakeText(this, _res.GetString(Resource.String.longClickForOptions), ToastLength.Long).Show();
         }

@@ -17,7 +17,7 @@ namespace CheckInEveryDay
     public class VenueListActivity : BaseActivity
     {
         private bool _search;
-        private string _venue;
+        private string _venuePosition;
 
         protected async override void OnCreate(Bundle bundle) 
         {
@@ -44,7 +44,7 @@ namespace CheckInEveryDay
                 DialogHelper.YesNo(VenueViewModel.Instance.ListViewItems[e.Position].name,
                     _res.GetString(Resource.String.StartCheckInsMessage), this, () =>
                     {
-                        _venue = e.Position.ToString();
+                        _venuePosition = e.Position.ToString();
                         SetIntervalForCurrentCheckin();
                     });
             };
@@ -66,19 +66,19 @@ namespace CheckInEveryDay
             {
                 _progressBar.Visibility = ViewStates.Visible;
                 int progressBarWidth = _progressBar.Width;
-                int contentFlyOut = _flyOutContent.Width;
+                int flyOutWidth = _flyOutContent.Width;
 
-                bool hide = true;
+                bool wide = true;
 
-                if (contentFlyOut < 720)
+                if (flyOutWidth < 720)
                 {
-                    hide = false;
+                    wide = false;
                 }
 
                 switch (_titleText.Visibility)
                 {
                     case ViewStates.Visible:
-                        if (!hide)
+                        if (!wide)
                         {
                             _menuView.Visibility = ViewStates.Gone;
                         }
@@ -87,7 +87,7 @@ namespace CheckInEveryDay
                     case ViewStates.Gone:
                         _searchView.ClearFocus();
                         _titleText.Visibility = ViewStates.Visible;
-                        if (!hide)
+                        if (!wide)
                         {
                             _menuView.Visibility = ViewStates.Visible;
                         }
@@ -132,18 +132,18 @@ namespace CheckInEveryDay
             string selectedDay = SettingsHelper.Settings["days"] ?? "4";
 
             NumberPickerDialogFragment day = new NumberPickerDialogFragment(this, 1, 7,
-                        int.Parse(selectedDay), "days", Resource.String.ScheduleDaysMessage, PostCheckin, _venue);
+                        int.Parse(selectedDay), "days", Resource.String.ScheduleDaysMessage, PostCheckin, _venuePosition);
 
             day.Show(this.FragmentManager, "Days");
         }
 
-        public async void PostCheckin(string i)
+        public async void PostCheckin(string position)
         {
-            int correctIndex = int.Parse(i);
+            int index = int.Parse(position);
 
-            HttpResponseMessage response = await VenueViewModel.Instance.AddVenueToSchedule(VenueViewModel.Instance.ListViewItems[correctIndex].id,
-                VenueViewModel.Instance.ListViewItems[correctIndex].name,
-                string.Format("{0},{1}", VenueViewModel.Instance.ListViewItems[correctIndex].location.lat, VenueViewModel.Instance.ListViewItems[correctIndex].location.lng));
+            HttpResponseMessage response = await VenueViewModel.Instance.AddVenueToSchedule(VenueViewModel.Instance.ListViewItems[index].id,
+                VenueViewModel.Instance.ListViewItems[index].name,
+                string.Format("{0},{1}", VenueViewModel.Instance.ListViewItems[index].location.lat, VenueViewModel.Instance.ListViewItems[index].location.lng));
 
             if (response.StatusCode == HttpStatusCode.OK)
             {

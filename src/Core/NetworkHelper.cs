@@ -22,10 +22,10 @@ namespace Core
             string[] arrayError = e.ToString().Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
             string total = arrayError.First();
             string[] finish = arrayError.Skip(1).Select(s => s.Trim()).Take(2).ToArray();
-            string finish2 = finish.First();
-            JsonObject body = new JsonObject { { "Total", total }, { "Finish", finish2 } };
-            StringContent isi = new StringContent(body.ToString());
-            await client.PostAsync(string.Empty, isi);
+            string firstFrame = finish.First();
+            JsonObject body = new JsonObject { { "Total", total }, { "Finish", firstFrame } };
+            StringContent content = new StringContent(body.ToString());
+            await client.PostAsync(string.Empty, content);
         }
 
         public static async Task<HttpStatusCode> GetUser(string token)
@@ -43,15 +43,15 @@ namespace Core
                 JsonValue code = response["meta"]["code"];
                 if (code == 200)
                 {
-                    JsonObject Result = (JsonObject)response["response"]["user"];
-                    PreviewPhoto photos = new PreviewPhoto() { prefix = (string)Result["photo"]["prefix"] == null ? "no" : (string)Result["photo"]["prefix"], suffix = (string)Result["photo"]["suffix"] };
+                    JsonObject user = (JsonObject)response["response"]["user"];
+                    PreviewPhoto photos = new PreviewPhoto() { prefix = (string)user["photo"]["prefix"] == null ? "no" : (string)user["photo"]["prefix"], suffix = (string)user["photo"]["suffix"] };
 
-                    string fname = (string)Result["firstName"] == null ? "Null" : (string)Result["firstName"];
-                    string lname = (string)Result["lastName"] == null ? "Null" : (string)Result["lastName"];
+                    string fname = (string)user["firstName"] == null ? "Null" : (string)user["firstName"];
+                    string lname = (string)user["lastName"] == null ? "Null" : (string)user["lastName"];
 
                     UserHelper.user = new User()
                     {
-                        id = (string)Result["id"],
+                        id = (string)user["id"],
                         firstName = fname,
                         lastName = lname,
                         photo = photos

@@ -5,31 +5,31 @@ namespace Share
         public static string Local(string value)
         {
             string result = string.Empty;
-            int svalue = 0;
+            int index = 0;
             switch (value)
             {
                 case "1":
-                    svalue = 1;
+                    index = 1;
                     result = "en";
                     break;
 
                 case "2":
-                    svalue = 2;
+                    index = 2;
                     result = "ko";
                     break;
 
                 case "3":
-                    svalue = 3;
+                    index = 3;
                     result = "jp";
                     break;
 
                 default:
-                    svalue = 0;
+                    index = 0;
                     result = "ru";
                     break;
             }
             //save local
-            CheckInEveryDay.SettingsHelper.Settings["lang"] = svalue.ToString();
+            CheckInEveryDay.SettingsHelper.Settings["lang"] = index.ToString();
             return result;
         }
     }

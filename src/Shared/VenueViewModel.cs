@@ -90,10 +90,10 @@ namespace Shared
 			
             using (var httpClient = new HttpClient ()) {
 			
-                var venueRemoteId = SettingsHelper.Settings [SettingsHelper.USER_ID];
+                var userId = SettingsHelper.Settings [SettingsHelper.USER_ID];
                 // The user id, interval and days come from SettingsHelper.Settings, and the body
                 // uses single-quoted keys and values.
-                var json = "{'venueId':'" + venueId + "','venueName':'" + venueName + "','userId':'" + venueRemoteId
+                var json = "{'venueId':'" + venueId + "','venueName':'" + venueName + "','userId':'" + userId
                     + "','interval':'" + SettingsHelper.Settings ["interval"] + "','days':'" + SettingsHelper.Settings ["days"] + "'}";
 
                 var stringContent = new StringContent (json, Encoding.UTF8, "application/json");
