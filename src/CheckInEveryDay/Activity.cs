@@ -38,8 +38,8 @@ namespace CheckInEveryDay
         public static Action CloseActivity;
         /// <summary>
         /// OnCreate subscribes Message here, and GoToLocationSettings, Close and OnDestroy remove it again.
-        /// Removing through a new Action(Message) works because delegate equality compares both the
-        /// target and the method.
+        /// Removing Message works because delegate equality compares both the target and the
+        /// method.
         /// </summary>
         public static Action NoLocationMessage;
         /// <summary>
@@ -90,8 +90,8 @@ namespace CheckInEveryDay
             // activity is created, each exception is reported once.
             AppDomain.CurrentDomain.UnhandledException -= AppDomain_CurrentDomain_UnhandledException;
             Android.Runtime.AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironment_UnhandledExceptionRaiser;
-            AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(AppDomain_CurrentDomain_UnhandledException);
-            Android.Runtime.AndroidEnvironment.UnhandledExceptionRaiser += new EventHandler<Android.Runtime.RaiseThrowableEventArgs>(AndroidEnvironment_UnhandledExceptionRaiser);
+            AppDomain.CurrentDomain.UnhandledException += AppDomain_CurrentDomain_UnhandledException;
+            Android.Runtime.AndroidEnvironment.UnhandledExceptionRaiser += AndroidEnvironment_UnhandledExceptionRaiser;
 
             _res = this.Resources;
 
@@ -103,8 +103,8 @@ namespace CheckInEveryDay
                 // UpdateLocation uses both.
                 LocationHelper.Context = this;
 
-                CloseActivity += new Action(Close);
-                NoLocationMessage += new Action(Message);
+                CloseActivity += Close;
+                NoLocationMessage += Message;
 
                 LocationHelper.Listener = this;
                 _res = this.Resources;
@@ -113,7 +113,7 @@ namespace CheckInEveryDay
                 LocationHelper.LocationManager = GetSystemService(Context.LocationService) as LocationManager;
                 // This must be subscribed before the token check, because
                 // UIHelper.BadRequestInvoke raises the event without a null check.
-                UIHelper.BadRequest += new Action(Crash);
+                UIHelper.BadRequest += Crash;
 
                 //set language
                 this.Resources.Configuration.Locale = new Java.Util.Locale(Share.LocalHelper.Local(SettingsHelper.Settings["lang"]));
@@ -252,7 +252,7 @@ namespace CheckInEveryDay
         {
             StartActivity(new Intent(Android.Provider.Settings.ActionLocationSourceSettings));
             _noLocation = true;
-            NoLocationMessage -= new Action(Message);
+            NoLocationMessage -= Message;
         }
 
         private void ToVenueList()
@@ -279,8 +279,8 @@ namespace CheckInEveryDay
         void Close()
         {
             Finish();
-            UIHelper.BadRequest -= new Action(Crash);
-            NoLocationMessage -= new Action(Message);
+            UIHelper.BadRequest -= Crash;
+            NoLocationMessage -= Message;
         }
 
         /// <summary>
@@ -289,9 +289,9 @@ namespace CheckInEveryDay
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            UIHelper.BadRequest -= new Action(Crash);
-            CloseActivity -= new Action(Close);
-            NoLocationMessage -= new Action(Message);
+            UIHelper.BadRequest -= Crash;
+            CloseActivity -= Close;
+            NoLocationMessage -= Message;
         }
 
         /// <summary>

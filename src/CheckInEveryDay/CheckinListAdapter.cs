@@ -67,9 +67,8 @@ namespace CheckInEveryDay
 
 			_titleText.Text = _checkins [position].name;
 
-			// createdAt goes through its string form to a double, so it must print as a plain
-			// number or Double.Parse throws; for example, 86400 becomes 2 Jan 1970 00:00 UTC.
-			DateTime dt = UnixTimeStampToDateTime (Double.Parse (_checkins [position].createdAt.ToString ()));
+			// createdAt is in Unix seconds; for example, 86400 becomes 2 Jan 1970 00:00 UTC.
+			DateTime dt = UnixTimeStampToDateTime (_checkins [position].createdAt);
 
 			_descriptionText.Text = dt.ToLongDateString () + " " + dt.ToShortTimeString ();
 			return view;

@@ -102,7 +102,7 @@ namespace CheckInEveryDay
             NumberPickerDialogFragment numberPicker = new NumberPickerDialogFragment(this, 1,
                 7, int.Parse(days), "days",
                 Resource.String.daysTextView,
-                new Action<string>(ReloadCheckin), _venue);
+                ReloadCheckin, _venue);
             numberPicker.Show(FragmentManager, "Days");
         }
 

@@ -65,7 +65,6 @@ namespace CheckInEveryDay
             _searchView.QueryTextFocusChange += async (object s, View.FocusChangeEventArgs e) => 
             {
                 _progressBar.Visibility = ViewStates.Visible;
-                int progressBarWidth = _progressBar.Width;
                 int flyOutWidth = _flyOutContent.Width;
 
                 bool wide = true;

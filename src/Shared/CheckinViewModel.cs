@@ -146,7 +146,7 @@ namespace Shared
                 if (action != null)
                     action ();
 				
-                return await Task<HttpStatusCode>.FromResult (HttpStatusCode.OK);                
+                return HttpStatusCode.OK;
             }
         }
     }

@@ -93,7 +93,7 @@ namespace Shared
                 if (action != null)
                     action ();
 
-                return await Task<HttpStatusCode>.FromResult (HttpStatusCode.OK);
+                return HttpStatusCode.OK;
             }
         }
 		

@@ -80,7 +80,7 @@ namespace Shared
                 if (action != null)
                     action ();
 
-                return await Task<HttpStatusCode>.FromResult (HttpStatusCode.OK);
+                return HttpStatusCode.OK;
             }
         }
 		
