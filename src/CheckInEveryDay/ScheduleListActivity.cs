@@ -15,7 +15,7 @@ namespace CheckInEveryDay
     public class ScheduleListActivity : BaseActivity
     {
         string[] _menuOptions;
-        string _venue;
+        string _scheduleId;
 
         protected async override void OnCreate(Bundle savedInstanceState)
         {
@@ -67,13 +67,13 @@ namespace CheckInEveryDay
                     if (ScheduleViewModel.Instance.ListViewItems[info.Position].count == 0)
                     {
                         SetIntervalForCurrentCheckin();
-                        _venue = ScheduleViewModel.Instance.ListViewItems[info.Position].id;
+                        _scheduleId = ScheduleViewModel.Instance.ListViewItems[info.Position].id;
                     }
                     else
                     {
                         DialogHelper.YesNo(_res.GetString(Resource.String.repeatCheckinDialogTitle), _res.GetString(Resource.String.repeatCheckinDialogMessage), this, () =>
                         {
-                            _venue = ScheduleViewModel.Instance.ListViewItems[info.Position].id;
+                            _scheduleId = ScheduleViewModel.Instance.ListViewItems[info.Position].id;
                             SetIntervalForCurrentCheckin();
                         });
                     }
@@ -102,7 +102,7 @@ namespace CheckInEveryDay
             NumberPickerDialogFragment numberPicker = new NumberPickerDialogFragment(this, 1,
                 7, int.Parse(days), "days",
                 Resource.String.daysTextView,
-                ReloadCheckin, _venue);
+                ReloadCheckin, _scheduleId);
             numberPicker.Show(FragmentManager, "Days");
         }
 

@@ -60,7 +60,7 @@ namespace CheckInEveryDay
             }
 
             view.FindViewById<TextView>(Resource.Id.titleText).Text = _venues[position].name;
-            view.FindViewById<TextView>(Resource.Id.descriptionText).Text = _venues[position].ll;
+            view.FindViewById<TextView>(Resource.Id.descriptionText).Text = _venues[position].address;
 
             return view;
         }

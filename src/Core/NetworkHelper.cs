@@ -36,10 +36,10 @@ namespace Core
                 HttpClient client = new HttpClient();
                 //create request
                 string url = string.Format(Values.USER_URL + "?oauth_token={0}&v=20131123", token);
-                //Give request to client and get response response
+                //Give request to client and get response
                 var json = await client.GetStringAsync(url);
                 var response = JsonValue.Parse(json);
-                //Get equest and input to model
+                //Get request and input to model
                 JsonValue code = response["meta"]["code"];
                 if (code == 200)
                 {

@@ -13,7 +13,7 @@ namespace Shared
     {
         public string id { get; set; }
         public string name { get; set; }
-        public string ll { get; set; }
+        public string address { get; set; }
         public Location location { get; set; }
         public Category categories { get; set; }
         public PreviewPhoto previewPhoto { get; set; }

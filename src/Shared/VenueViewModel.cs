@@ -63,12 +63,12 @@ namespace Shared
                     try {
                         var vid = item ["id"].ToString ();
                         var name = item ["name"].ToString ();
-                        var ll = item ["location"].ContainsKey ("address") ? item ["location"] ["address"] : null;
+                        var address = item ["location"].ContainsKey ("address") ? item ["location"] ["address"] : null;
 												
                         // JSON string values print with their quotes, so each one is trimmed: a
                         // name "Cafe" becomes Cafe. A null address becomes an empty string instead
                         // of failing the item, and so does a missing one.
-                        ListViewItems.Add (new Venue () { id = vid.Trim('"'), name = name.Trim('"'), ll = ll == null ? "" : ll.ToString().Trim('"'),
+                        ListViewItems.Add (new Venue () { id = vid.Trim('"'), name = name.Trim('"'), address = address == null ? "" : address.ToString().Trim('"'),
                             location = new Location () { lat = (double)item ["location"] ["lat"], lng = (double)item ["location"] ["lng"] } });
                     } catch (Exception ex) {
                         Log.Debug ("Venue", "Exception - action");
