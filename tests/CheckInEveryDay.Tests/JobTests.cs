@@ -260,7 +260,6 @@ public class JobTests
         phone.Expect("ScheduleListActivity ---");
         OpenFromMenu(phone, "signOut", "ScheduleListActivity");
         Assert.Contains("[schedule] Schedule | (image right)", phone.Expect("Do you want to sign out?"));
-        phone.Expect("Do you want to sign out?");
         phone.Send("press No");
         phone.Send("tap signOut");
         phone.Send("press Yes");
